@@ -8,6 +8,7 @@ PORT=${PORT:-8080}
 SITE=$(cd "${SITE:-$root/src/beltarel3.5.0/POSATMMMenu}" && pwd)
 DB=$(grep -o 'Database=[^;]*' "$SITE/Web.config" | cut -d= -f2)
 run=$root/.run/$PORT
+fastcgi_port=$((PORT + 1000))
 mkdir -p "$run"
 
 service mariadb start > /dev/null
@@ -20,9 +21,9 @@ dotnet build "$root/src/beltarel3.5.0/POSATMMMenu/POSATMMMenu.csproj" -o "$SITE/
 
 cat "$run"/*.pid 2> /dev/null | xargs -r kill 2> /dev/null || true
 sleep 1
-setsid fastcgi-mono-server4 /applications=/:"$SITE" /socket=tcp:127.0.0.1:$((PORT + 1000)) > "$run/fastcgi.log" 2>&1 < /dev/null &
+setsid fastcgi-mono-server4 /applications=/:"$SITE" /socket=tcp:127.0.0.1:$fastcgi_port > "$run/fastcgi.log" 2>&1 < /dev/null &
 echo $! > "$run/fastcgi.pid"
-sed -e "s|@PORT@|$PORT|; s|@SITE@|$SITE|; s|@FASTCGI_PORT@|$((PORT + 1000))|" "$root/conf/nginx.conf" > "$run/nginx.conf"
+sed -e "s|@PORT@|$PORT|; s|@SITE@|$SITE|; s|@FASTCGI_PORT@|$fastcgi_port|" "$root/conf/nginx.conf" > "$run/nginx.conf"
 nginx -p "$run/" -c "$run/nginx.conf"
 
 url=http://127.0.0.1:$PORT/Preferences/SettingPrepaid.aspx

@@ -72,7 +72,7 @@ passed=0; failed=0
 for t in $(declare -F | awk '/ test_/ {print $3}'); do
     if $t; then passed=$((passed + 1)); echo "ok $t"; else failed=$((failed + 1)); echo "FAIL $t"; fi
 done
-kill "$(cat "$root/.run/8090/fastcgi.pid")" "$(cat "$root/.run/8090/nginx.pid")" 2> /dev/null
+cat "$root/.run/8090"/*.pid | xargs -r kill
 rm -rf "$site"
 echo "$passed passed, $failed failed"
 [ "$failed" = 0 ]
