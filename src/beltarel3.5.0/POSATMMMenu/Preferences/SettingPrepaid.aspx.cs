@@ -37,9 +37,9 @@ public partial class Preferences_SettingPrepaid : System.Web.UI.Page
             InitialWidget(Convert.ToInt32(Session["LangID"]));
             GeneratePrepaid(Convert.ToInt32(Session["LangID"]));
 
-            if ((Request.QueryString["Action"] != null) && (Convert.ToString(Request.QueryString["Action"]).Equals("Delete")) && (Request.QueryString["ProductID"] != null))
+            if ((Request.QueryString["Action"] != null) && (Request.QueryString["Action"].Equals("Delete")) && (Request.QueryString["ProductID"] != null))
             {
-                ConditionDeleteProductPrepaid(Convert.ToString(Request.QueryString["ProductID"])); // Call for delete product prepaid
+                ConditionDeleteProductPrepaid(Request.QueryString["ProductID"]); // Call for delete product prepaid
             }
         }
     }
