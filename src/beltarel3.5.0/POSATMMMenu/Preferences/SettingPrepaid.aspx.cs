@@ -112,7 +112,7 @@ public partial class Preferences_SettingPrepaid : System.Web.UI.Page
     /// <returns>a string of sql command</returns>
     private string SqlCommand_ProductPrepaid()
     {
-        string SQLCmd = "SELECT pps.ProductPrepaidID, p.ProductCode, p.ProductName, pl.ProductLevelID, pl.ProductLevelName, pg.ProductGroupID, pg.ProductGroupName, pd.ProductDeptID, pd.ProductDeptName, pp.ProductPrice, pps.AddPrepaidAmount, pps.ForMemberOnly, pps.ExpireDate, pps.ExpireDateAfterCreate, pps.Updatedate " +
+        return "SELECT pps.ProductPrepaidID, p.ProductCode, p.ProductName, pl.ProductLevelID, pl.ProductLevelName, pg.ProductGroupID, pg.ProductGroupName, pd.ProductDeptID, pd.ProductDeptName, pp.ProductPrice, pps.AddPrepaidAmount, pps.ForMemberOnly, pps.ExpireDate, pps.ExpireDateAfterCreate, pps.Updatedate " +
                         "FROM products p " +
                         "LEFT JOIN productprepaidsetting pps ON pps.ProductPrepaidID = p.ProductID " +
                         "INNER JOIN productprice pp ON pps.ProductPrepaidID = pp.ProductID " +
@@ -120,7 +120,6 @@ public partial class Preferences_SettingPrepaid : System.Web.UI.Page
                         "INNER JOIN productgroup pg ON pd.ProductGroupID = pg.ProductGroupID " +
                         "INNER JOIN productlevel pl ON pg.ProductLevelID = pl.ProductLevelID " +
                         "ORDER BY pl.ProductLevelOrder ASC, pg.ProductGroupOrdering ASC, pd.ProductDeptOrdering ASC, p.ProductOrdering ASC";
-        return SQLCmd;
     }
     #endregion
 
@@ -197,18 +196,14 @@ public partial class Preferences_SettingPrepaid : System.Web.UI.Page
                     if (prepaidDT.Rows[row]["ProductPrice"] != System.DBNull.Value) { productPrice = Convert.ToDouble(prepaidDT.Rows[row]["ProductPrice"]); }
                     if (prepaidDT.Rows[row]["AddPrepaidAmount"] != System.DBNull.Value) { addPrepaid = Convert.ToDouble(prepaidDT.Rows[row]["AddPrepaidAmount"]); }
                     if ((prepaidDT.Rows[row]["ForMemberOnly"] != System.DBNull.Value) && (Convert.ToBoolean(prepaidDT.Rows[row]["ForMemberOnly"]))) { memberOnly = true; }
-                    DateTime queryExpireDate;
                     if (prepaidDT.Rows[row]["ExpireDate"] != System.DBNull.Value)
                     {
-                        queryExpireDate = Convert.ToDateTime(prepaidDT.Rows[row]["ExpireDate"]);
-                        expireDate = queryExpireDate.ToString("dd/MM/yyyy");
+                        expireDate = Convert.ToDateTime(prepaidDT.Rows[row]["ExpireDate"]).ToString("dd/MM/yyyy");
                     }
                     if (prepaidDT.Rows[row]["ExpireDateAfterCreate"] != System.DBNull.Value) { expireDateAfterCreate = Convert.ToString(prepaidDT.Rows[row]["ExpireDateAfterCreate"]); }
-                    DateTime queryLastUpdateDate;
                     if (prepaidDT.Rows[row]["UpdateDate"] != System.DBNull.Value)
                     {
-                        queryLastUpdateDate = Convert.ToDateTime(prepaidDT.Rows[row]["UpdateDate"]);
-                        lastUpdateDate = queryLastUpdateDate.ToString();
+                        lastUpdateDate = Convert.ToDateTime(prepaidDT.Rows[row]["UpdateDate"]).ToString();
                     }
 
                     // Generate data into HTML Table
