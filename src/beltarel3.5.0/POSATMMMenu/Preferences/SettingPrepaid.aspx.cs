@@ -112,7 +112,7 @@ public partial class Preferences_SettingPrepaid : System.Web.UI.Page
     /// <returns>a string of sql command</returns>
     private string SqlCommand_ProductPrepaid()
     {
-        return "SELECT pps.ProductPrepaidID, p.ProductCode, p.ProductName, pl.ProductLevelID, pl.ProductLevelName, pg.ProductGroupID, pg.ProductGroupName, pd.ProductDeptID, pd.ProductDeptName, pp.ProductPrice, pps.AddPrepaidAmount, pps.ForMemberOnly, pps.ExpireDate, pps.ExpireDateAfterCreate, pps.Updatedate " +
+        return "SELECT pps.ProductPrepaidID, p.ProductCode, p.ProductName, pl.ProductLevelID, pl.ProductLevelName, pg.ProductGroupID, pg.ProductGroupName, pd.ProductDeptID, pd.ProductDeptName, pp.ProductPrice, pps.AddPrepaidAmount, pps.ForMemberOnly, pps.ExpireDate, pps.ExpireDateAfterCreate, pps.UpdateDate " +
                         "FROM products p " +
                         "LEFT JOIN productprepaidsetting pps ON pps.ProductPrepaidID = p.ProductID " +
                         "INNER JOIN productprice pp ON pps.ProductPrepaidID = pp.ProductID " +
